@@ -1,6 +1,7 @@
 using BepInEx;
 using HarmonyLib;
 using System;
+using System.IO;
 using UnityEngine;
 using NS_KingUtilities;
 
@@ -45,6 +46,25 @@ namespace NS_KingUtilities
                 UnityEngine.Debug.Log("LoadAsset() Failed To Load: " + assetToLoadName);
                 return;
             }
+        }
+
+        /// <summary>
+        /// Will load an asset bundle that is embedded in this .dll.
+        /// </summary>
+        /// <param name="assetBundleName">AssetBundleName is the manifest resource name of the embedded bundle.</param>
+        /// <param name="assetBundle">assetBundle is ref, so this function will assign the loaded bundle to whatever the passed in variable is.</param>
+        public static void LoadAssetBundle(string assetBundleName, ref AssetBundle assetBundle)
+        {
+            // The engine reads from the stream while the bundle is in use, so it is left open.
+            Stream stream = typeof(AssetLoader).Assembly.GetManifestResourceStream(assetBundleName); //find the embedded bundle
+
+            if(stream == null) //there is no resource under that name
+            {
+                UnityEngine.Debug.Log("LoadAssetBundle() Failed To Load: " + assetBundleName);
+                return;
+            }
+
+            assetBundle = AssetBundle.LoadFromStream(stream); //load the bundle
         }
     }
 
