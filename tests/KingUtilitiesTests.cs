@@ -29,6 +29,10 @@ public class KingUtilitiesTests
         public Derived(int secret) : base(secret) { }
 
         public string Label { get; set; }
+
+        public int Doubled => Reveal() * 2;
+
+        public char this[int index] => Label[index];
     }
 
     private class Settings : ScriptableObject

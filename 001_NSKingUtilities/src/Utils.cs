@@ -179,7 +179,9 @@ public static class Utils
             foreach (PropertyInfo sourceProperty in sourceProperties) //look through all properties found from the flags
             {
                 PropertyInfo targetProperty = sourceType.GetProperty(sourceProperty.Name, bindingFlags); //get a property match from the target
-                if (targetProperty != null)  //we have an eligable target property
+                // A get-only, computed or set-only property, or an indexer, is skipped: its value
+                // lives in fields, which are copied below.
+                if (targetProperty != null && targetProperty.CanRead && targetProperty.CanWrite && targetProperty.GetIndexParameters().Length == 0)  //we have an eligable target property
                 {
                     targetProperty.SetValue(target, sourceProperty.GetValue(source, null), null); //set the target property to the source property, so we are cloning the data.
                 }

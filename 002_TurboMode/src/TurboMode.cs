@@ -47,14 +47,18 @@ namespace TurboMode
                 //button apply
                 if (GUI.Button(new Rect(150, 120, 100, 30), "Apply"))
                 {
-                    _enableTurboMode.Value = _enableTurboModeGUI;
-
                     // Parsing uses the invariant culture to match how the fields were filled in
                     // Awake, so "1.5" is read the same on every system locale. Text that is not a
-                    // number throws here, and the config keeps its old values.
-                    _hitstunMultiplier.Value = Convert.ToSingle(_hitstunMultiplierGUI, CultureInfo.InvariantCulture);
+                    // number throws here, before any setting is written, and the config keeps its
+                    // old values.
+                    float hitstunMultiplier = Convert.ToSingle(_hitstunMultiplierGUI, CultureInfo.InvariantCulture);
+                    float hitstunMinimum = Convert.ToSingle(_hitstunMinimumGUI, CultureInfo.InvariantCulture);
 
-                    _hitstunMinimum.Value = Convert.ToSingle(_hitstunMinimumGUI, CultureInfo.InvariantCulture);
+                    _enableTurboMode.Value = _enableTurboModeGUI;
+
+                    _hitstunMultiplier.Value = hitstunMultiplier;
+
+                    _hitstunMinimum.Value = hitstunMinimum;
 
                     // Writes the changed entries to the config file so they persist across
                     // sessions.
