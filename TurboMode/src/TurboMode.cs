@@ -8,7 +8,7 @@ using Nick;
 
 namespace TurboMode
 {
-    [BepInPlugin("TurboMode", "TurboMode", "1.0.0")]
+    [BepInPlugin(PluginInfo.PLUGIN_GUID, PluginInfo.PLUGIN_NAME, PluginInfo.PLUGIN_VERSION)]
     [BepInProcess("Nickelodeon All-Star Brawl.exe")]
     public class Plugin : BaseUnityPlugin
     {
