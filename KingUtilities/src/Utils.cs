@@ -16,8 +16,7 @@ public static class Utils
     public static float PercentToMult(float percentVal)
     {
         // Dividing by 100f keeps the fraction: 50 -> 0.5, 150 -> 1.5, -20 -> -0.2.
-        float mult = percentVal / 100f;
-        return mult;
+        return percentVal / 100f;
     }
 
     /// <summary>
@@ -26,8 +25,7 @@ public static class Utils
     public static float PercentToMult(int percentVal)
     {
         // The f suffix forces float division; with a plain 100, an int input of 50 would give 0.
-        float mult = percentVal / 100f;
-        return mult;
+        return percentVal / 100f;
     }
 
     /// <summary>
@@ -36,8 +34,7 @@ public static class Utils
     public static float MultToPercent(float multVal)
     {
         // Example: 0.25 -> 25, 1.5 -> 150.
-        float percent = multVal * 100f;
-        return percent;
+        return multVal * 100f;
     }
 
     /// <summary>
@@ -47,8 +44,7 @@ public static class Utils
     {
         // The int is converted to float before multiplying, so the result cannot overflow int: 2
         // -> 200.
-        float percent = multVal * 100f;
-        return percent;
+        return multVal * 100f;
     }
 
     /// <summary>
@@ -59,8 +55,7 @@ public static class Utils
     public static float MinutesToSeconds(float minutes)
     {
         // Example: 1.5 minutes -> 90 seconds.
-        float seconds = minutes * 60f;
-        return seconds;
+        return minutes * 60f;
     }
 
     /// <summary>
@@ -71,8 +66,7 @@ public static class Utils
     public static float MinutesToSeconds(int minutes)
     {
         // The int is multiplied as a float, so large values cannot overflow: 3 -> 180.
-        float seconds = minutes * 60f;
-        return seconds;
+        return minutes * 60f;
     }
 
     /// <summary>
