@@ -3,7 +3,6 @@ using HarmonyLib;
 using System;
 using System.IO;
 using UnityEngine;
-using NS_KingUtilities;
 
 namespace NS_KingUtilities
 {
